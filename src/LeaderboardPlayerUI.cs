@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Holds the widget references for one row of the leaderboard.
+/// </summary>
+public class LeaderboardPlayerUI : MonoBehaviour
+{
+    public UnityEngine.UI.Image playerImage;
+    public Text playerName;
+    public Text playerScore;
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class OneAudienceManager : MonoBehaviour
+{
+	[SerializeField]
+	private string appKey;
+
+	private void Start()
+	{
+		// Without a OneAudienceUnity component on this GameObject, init is never called; only a
+		// log line is written.
+		if ((bool)GetComponent<OneAudienceUnity>())
+		{
+			OneAudienceUnity component = GetComponent<OneAudienceUnity>();
+			component.init(appKey);
+		}
+		else
+		{
+			UnityEngine.Debug.Log("OneAudienceUnity Component not attached to Gameobject");
+		}
+	}
+}
