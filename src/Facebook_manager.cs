@@ -261,6 +261,13 @@ public class FacebookManager : MonoBehaviour
 				Analytics_Manager.Instance.TrackObtainedCoins("Gems Login",RewardForLogin);
 				Analytics_Manager.Instance.TrackObtainedCoins("Gems Global",RewardForLogin);
 			}
+			// The login reward is paid once, on the first login.
+			if (enableRewardedLogin && PlayerPrefs.GetInt("IsFirstFBLogin") == 0)
+			{
+				BerryStoreAssistant.main.Purchase(0, "seed", rewardForLogin);
+				PlayerPrefs.SetInt("IsFirstFBLogin", 1);
+				PlayerPrefs.Save();
+			}
 
 			// The invitable list is only requested while it is empty, so signing in again does not
 			// add duplicate entries.

@@ -47,7 +47,7 @@ public class FriendsMapController : MonoBehaviour {
 
 	void GetFriendsScores()
 	{
-        JSONNode friends = CalnoTec.FacebookManager.Instance.friends;
+        JSONNode friends = FacebookManager.Instance.friends;
         if (friends == null)
         {
             return;

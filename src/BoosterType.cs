@@ -1,0 +1,10 @@
+public enum BoosterType
+{
+	rainbow,
+	ladybird,
+	finger,
+	hand,
+	shaker,
+	bombs,
+	spoon
+}

@@ -1,0 +1,8 @@
+public enum FieldTarget
+{
+	None = 0,
+	SugarDrop,
+	Jelly,
+	Block,
+	Color
+}

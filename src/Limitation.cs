@@ -1,0 +1,5 @@
+public enum Limitation
+{
+	Movements,
+	Time
+}
