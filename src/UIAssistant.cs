@@ -22,6 +22,8 @@ public class UIAssistant : MonoBehaviour
 		main = this;
 		screenWidth = Screen.width;
 		screenHeight = Screen.height;
+		GameObject shown = pages.Find(page => page.activeSelf);
+		currentPage = shown != null ? shown.name : null;
 	}
 
 	void Update()
