@@ -18,8 +18,6 @@ public static class GameScene
 		Host.Reset();
 		Templates.Clear();
 		Host.Load(BuildObjects);
-		// The first frame: Start runs before any input.
-		Host.Step(0);
 	}
 
 	static void BuildObjects()

@@ -18,6 +18,8 @@ public static class Program
 	public static void Main()
 	{
 		GameScene.Build();
+		// The first frame: Start runs before any input.
+		Frame();
 		Console.WriteLine("Commands: click PATH, open PREFAB, page NAME, set PATH Component.member VALUE, wait SECONDS, screen, resize W H, quit");
 		string line;
 		while ((line = Console.In.ReadLine()) != null && Execute(line))

@@ -12,6 +12,7 @@ public class LevelMap : MonoBehaviour
 	{
 		main = this;
 		// The furthest level open at start is the open level.
+		LevelProfile.main = null;
 		foreach (Level level in FindObjectsOfType<Level>())
 		{
 			if (level.profile.level <= ProfileAssistant.main.local_profile.current_level && (LevelProfile.main == null || level.profile.level > LevelProfile.main.level))

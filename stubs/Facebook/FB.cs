@@ -1,4 +1,5 @@
-// Stand-in for the Facebook SDK: logs in to and answers Graph queries from a local account file, asking each dialog on the console.
+// Stand-in for the Facebook SDK: logs in to and answers Graph queries from a local account file, asking each dialog on the console;
+// a dialog's callback comes on the next frame, as the real dialogs answer later.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -62,7 +63,7 @@ namespace Facebook.Unity
             }
             if (callback != null)
             {
-                callback(result);
+                UnityEngine.Host.NextFrame(() => callback(result));
             }
         }
 
@@ -125,7 +126,7 @@ namespace Facebook.Unity
             }
             if (callback != null)
             {
-                callback(result);
+                UnityEngine.Host.NextFrame(() => callback(result));
             }
         }
 
@@ -163,7 +164,7 @@ namespace Facebook.Unity
             }
             if (callback != null)
             {
-                callback(result);
+                UnityEngine.Host.NextFrame(() => callback(result));
             }
         }
 

@@ -13,6 +13,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<Object> pendingDestroy = new List<Object>();
+        private static readonly List<Action> nextFrame = new List<Action>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static bool loading;
         internal static int frame;
@@ -55,6 +56,7 @@ namespace UnityEngine
             EndOfFrame();
             objects.Clear();
             coroutines.Clear();
+            nextFrame.Clear();
             frame = 0;
             time = 0;
             Time.deltaTime = 0;
@@ -76,6 +78,19 @@ namespace UnityEngine
             {
                 Call(c, "Update");
             }
+            List<Action> calls = nextFrame.ToList();
+            nextFrame.Clear();
+            foreach (Action call in calls)
+            {
+                try
+                {
+                    call();
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine(e);
+                }
+            }
             foreach (Coroutine co in coroutines.ToList())
             {
                 if (!co.owner || !co.owner.gameObject.activeInHierarchy)
@@ -89,6 +104,12 @@ namespace UnityEngine
             }
             coroutines.RemoveAll(co => co.done);
             EndOfFrame();
+        }
+
+        /// <summary>A plug-in's answer, delivered in the next frame.</summary>
+        internal static void NextFrame(Action call)
+        {
+            nextFrame.Add(call);
         }
 
         internal static IEnumerable<GameObject> Live()
