@@ -50,7 +50,7 @@ namespace Facebook.Unity
             Dictionary<string, object> account = FacebookData.ReadAccount();
             string id = FacebookData.TextOf(account, "id");
             FacebookResult result;
-            if (FacebookData.Ask("Facebook: log in as " + FacebookData.TextOf(account, "first_name") + "? (y/n)"))
+            if (ConsoleDialog.Ask("Facebook: log in as " + FacebookData.TextOf(account, "first_name") + "? (y/n)"))
             {
                 IsLoggedIn = true;
                 AccessToken.CurrentAccessToken = new AccessToken(id);
@@ -115,7 +115,7 @@ namespace Facebook.Unity
                 recipients = recipients.Take(maxRecipients.Value).ToList();
             }
             FacebookResult result;
-            if (FacebookData.Ask("Facebook: send \"" + message + "\" to " + recipients.Count + " friends? (y/n)"))
+            if (ConsoleDialog.Ask("Facebook: send \"" + message + "\" to " + recipients.Count + " friends? (y/n)"))
             {
                 lastId++;
                 result = FacebookResult.Success(FacebookData.ToJson(new Dictionary<string, object> { ["request"] = lastId.ToString(CultureInfo.InvariantCulture), ["to"] = recipients }));
@@ -153,7 +153,7 @@ namespace Facebook.Unity
         private static void Share(Uri url, string text, FacebookDelegate<IShareResult> callback)
         {
             FacebookResult result;
-            if (FacebookData.Ask("Facebook: share " + url + " \"" + text + "\"? (y/n)"))
+            if (ConsoleDialog.Ask("Facebook: share " + url + " \"" + text + "\"? (y/n)"))
             {
                 lastId++;
                 result = FacebookResult.Success(FacebookData.ToJson(new Dictionary<string, object> { ["postId"] = lastId.ToString(CultureInfo.InvariantCulture) }));

@@ -1,4 +1,4 @@
-// Stand-in for the Facebook servers: reads the test account file, asks the dialog questions on the console and converts JSON.
+// Stand-in for the Facebook servers: reads the test account file and converts JSON.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,19 +47,6 @@ namespace Facebook.Unity
                 return Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
             }
             return "";
-        }
-
-        // One dialog answer from Console.In: y or yes (any case) and end of input mean yes.
-        public static bool Ask(string question)
-        {
-            Console.WriteLine(question);
-            string answer = Console.In.ReadLine();
-            if (answer == null)
-            {
-                return true;
-            }
-            answer = answer.Trim().ToLowerInvariant();
-            return answer == "y" || answer == "yes";
         }
 
         public static string ToJson(object value)

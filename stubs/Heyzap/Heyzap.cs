@@ -97,7 +97,7 @@ namespace Heyzap
             Report("show");
             if (incentivized)
             {
-                Report(WatchedToEnd() ? "incentivized_result_complete" : "incentivized_result_incomplete");
+                Report(ConsoleDialog.Ask("Heyzap: watch the video to the end? (y/n)") ? "incentivized_result_complete" : "incentivized_result_incomplete");
             }
             Report("hide");
         }
@@ -108,19 +108,6 @@ namespace Heyzap
             {
                 Listener(state, "default");
             }
-        }
-
-        // One answer from Console.In: y or yes (any case) and end of input mean yes.
-        private static bool WatchedToEnd()
-        {
-            Console.WriteLine("Heyzap: watch the video to the end? (y/n)");
-            string answer = Console.In.ReadLine();
-            if (answer == null)
-            {
-                return true;
-            }
-            answer = answer.Trim().ToLowerInvariant();
-            return answer == "y" || answer == "yes";
         }
     }
 }
