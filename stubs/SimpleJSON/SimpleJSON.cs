@@ -1,5 +1,6 @@
 // Stand-in for SimpleJSON: a small read-only JSON tree on System.Text.Json where a missing key or index gives an empty node equal to null.
 using System.Globalization;
+using System.Linq;
 using System.Text.Json;
 
 namespace SimpleJSON
@@ -68,12 +69,7 @@ namespace SimpleJSON
                 }
                 if (element.ValueKind == JsonValueKind.Object)
                 {
-                    int count = 0;
-                    foreach (JsonProperty property in element.EnumerateObject())
-                    {
-                        count++;
-                    }
-                    return count;
+                    return element.EnumerateObject().Count();
                 }
                 return 0;
             }

@@ -135,7 +135,7 @@ namespace UnityEngine
                 c.awoken = true;
                 Call(c, "Awake");
             }
-            bool enabled = live && !c.destroyed && (!(c is Behaviour b) || b.enabled);
+            bool enabled = live && (!(c is Behaviour b) || b.enabled);
             if (enabled != c.enabledCalled)
             {
                 c.enabledCalled = enabled;
