@@ -94,10 +94,12 @@ public static class GameScene
 
 	static void BuildMap()
 	{
+		// The map's world objects stay active whatever page shows; the "Map" page holds its UI.
+		GameObject levels = Obj("Levels");
 		GameObject map = Obj("Map");
 		for (int i = 1; i <= 12; i++)
 		{
-			GameObject button = Obj("Level" + i, map.transform);
+			GameObject button = Obj("Level" + i, levels.transform);
 			button.transform.localPosition = new Vector3(0, 150 * i);
 			Level level = Add<Level>(button);
 			level.profile = new LevelProfile
@@ -115,7 +117,7 @@ public static class GameScene
 			};
 			Bind(Add<Button>(button), level.OpenLevel);
 		}
-		CharacterMap character = Add<CharacterMap>(Obj("CharacterMap", map.transform));
+		CharacterMap character = Add<CharacterMap>(Obj("CharacterMap", levels.transform));
 		character.basicCharacter = Obj("Basic", character.transform);
 		character.facebookCharacterObj = Obj("Facebook", character.transform);
 		character.facebookCharacterObj.SetActive(false);
@@ -126,11 +128,11 @@ public static class GameScene
 
 		GameObject avatar = Host.Template("FriendAvatar");
 		Add<SpriteRenderer>(avatar);
-		FriendsMapController friendsMap = Add<FriendsMapController>(Obj("FriendsMapController", map.transform));
-		friendsMap.parentCanvas = map.transform;
-		friendsMap.levelPaths = map;
+		FriendsMapController friendsMap = Add<FriendsMapController>(Obj("FriendsMapController"));
+		friendsMap.parentCanvas = levels.transform;
+		friendsMap.levelPaths = levels;
 		friendsMap.characterPrefab = avatar;
-		Add<LevelMap>(Obj("LevelMap", map.transform));
+		Add<LevelMap>(Obj("LevelMap", levels.transform));
 		GameObject spin = Obj("Spin_Button", map.transform);
 		Add<SpinCDController>(spin).timerText = Label("Timer", spin.transform);
 
@@ -170,7 +172,9 @@ public static class GameScene
 		leaderboard.player1 = Player("Player1", target.transform);
 		leaderboard.player2 = Player("Player2", target.transform);
 		leaderboard.player3 = Player("Player3", target.transform);
-		Bind(Button("Back", target.transform), pages.ShowPreviousPage);
+		Button back = Button("Back", target.transform);
+		Bind(back, pages.ShowPreviousPage);
+		Bind(back, Object.FindObjectOfType<FooterBarController>().EnableFooterBar);
 
 		GameObject win = Page(pages, "Win");
 		WinPopup winPopup = Add<WinPopup>(win);
@@ -225,6 +229,8 @@ public static class GameScene
 			typeof(FreeCoinsPopup).GetField(kind + "ButtonText").SetValue(freeCoins, button.GetComponentText());
 		}
 		coins.transform.Find("RateButton").gameObject.SetActive(false);
+		coins.transform.Find("InviteButton").GetComponent<Button>().interactable = false;
+		coins.transform.Find("ShareButton").GetComponent<Button>().interactable = false;
 		Bind(coins.transform.Find("VideoRewardButton").GetComponent<Button>(), freeCoins.ShowVideoReward);
 		Bind(Button("Close", coins.transform), freeCoins.ClosePopup);
 

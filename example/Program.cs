@@ -25,6 +25,8 @@ public static class Program
 		while ((line = Console.In.ReadLine()) != null && Execute(line))
 		{
 		}
+		// Unity writes PlayerPrefs when the application quits.
+		PlayerPrefs.Save();
 	}
 
 	/// <summary>
@@ -134,17 +136,17 @@ public static class Program
 	}
 
 	/// <summary>
-	/// Prints the active texts, the buttons with their state and the images' sprites.
+	/// Prints the active texts, the buttons with their state and the images' and renderers' sprites.
 	/// </summary>
 	static void Screen()
 	{
 		foreach (Component c in UnityEngine.Object.FindObjectsOfType<Component>())
 		{
-			Sprite sprite = c is Image image ? image.sprite : null;
+			Sprite sprite = c is Image image ? image.sprite : c is SpriteRenderer renderer ? renderer.sprite : null;
 			string shown = c is Text text ? "\"" + text.text + "\""
 				: c is Button b ? (b.interactable ? "[button]" : "[button, disabled]")
 				: c is Toggle toggle ? (toggle.isOn ? "[x]" : "[ ]")
-				: c is Image ? "[image " + (sprite == null ? "none" : sprite.name != "" ? sprite.name : "picture " + sprite.texture.width + "x" + sprite.texture.height) + "]"
+				: c is Image || c is SpriteRenderer ? "[image " + (sprite == null ? "none" : sprite.name != "" ? sprite.name : "picture " + sprite.texture.width + "x" + sprite.texture.height) + "]"
 				: null;
 			if (shown != null)
 			{

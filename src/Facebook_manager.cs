@@ -402,7 +402,7 @@ public class FacebookManager : MonoBehaviour
 							//глобальное лучше!
 							ProfileAssistant.main.local_profile.SetScore (global_s, global_l);
 							//обновляем профиль
-							if (max_level < global_s) {
+							if (max_level <= global_s) {
 								// The profile unlocks the level after the highest one found
 								// online. For example, current_level 5 with online level 8 gives
 								// 9.
@@ -417,7 +417,7 @@ public class FacebookManager : MonoBehaviour
 							} else if (local_l < global_l) {
 								ProfileAssistant.main.local_profile.SetScore (global_s, global_l);
 								//update profile locally
-								if (max_level < global_s) {
+								if (max_level <= global_s) {
 									max_level = global_s + 1;
 								}
 							}

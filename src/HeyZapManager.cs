@@ -20,13 +20,11 @@ public class HeyZapManager : MonoBehaviour, IAdManager
 	// Invoked when a rewarded video was watched to the end.
 	public OnVideoHide onVideoHide;
 
+	// Awake runs even when the Advertisement_Manager disables this network, and rewarded videos
+	// are shown through Heyzap whatever its share.
 	void Awake()
 	{
 		instance = this;
-	}
-
-	void Start()
-	{
 		HeyzapAds.Start(publisherId, 0);
 		HZIncentivizedAd.SetDisplayListener(OnIncentivizedAdState);
 		HZInterstitialAd.SetDisplayListener(OnInterstitialAdState);

@@ -24,6 +24,7 @@ public class LifePopup : MonoBehaviour
 		{
 			rateButton.SetActive(value: false);
 		}
+		videoButton.SetActive(value: true);
 		StartCoroutine(EnableVideoButtonWhenReady());
 	}
 

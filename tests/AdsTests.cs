@@ -92,9 +92,9 @@ public class AdsTests
 	}
 
 	[Fact]
-	public void ARewardedVideoPaysOnlyWhenWatchedToTheEnd()
+	public void ARewardedVideoPaysOnlyWhenWatchedToTheEndWhateverTheNetworksShare()
 	{
-		using (Game game = new Game())
+		using (Game game = new Game(inspector: () => Chooser.AdDistribution.Proportion = new[] { 0 }))
 		{
 			game.Run("open FreeCoinsPopup");
 			game.Answer("n");

@@ -17,8 +17,8 @@ public class FacebookTests
 			game.Login();
 			Assert.Equal(150, Game.Profile["seed"]);
 			Assert.Equal(12, FacebookManager.Instance.FacebookUserFriends.Count);
-			Assert.False(GameObject.Find("Map/CharacterMap/Basic"));
-			Assert.Equal(256, Game.Find<SpriteRenderer>("Map/CharacterMap/Facebook/Image").sprite.texture.width);
+			Assert.False(GameObject.Find("Levels/CharacterMap/Basic"));
+			Assert.Equal(256, Game.Find<SpriteRenderer>("Levels/CharacterMap/Facebook/Image").sprite.texture.width);
 			FB.LogOut();
 			game.Login();
 			Assert.Equal(150, Game.Profile["seed"]);
@@ -31,16 +31,16 @@ public class FacebookTests
 	{
 		using (Game game = new Game())
 		{
-			game.Player("10001", "Ana", 1, 100, 3, 9000);
+			game.Player("10001", "Ana", 1, 100, 3, 9000, 4, 8000);
 			Game.Profile.SetScore(1, 5000);
 			Game.Profile.SetScore(2, 3000);
 			game.Login();
-			Assert.Equal("[{\"l\":1,\"s\":5000},{\"l\":2,\"s\":3000},{\"l\":3,\"s\":9000}]", game.Post("/manager/players/get_scores", "playerID=1&gameID=1"));
+			Assert.Equal("[{\"l\":1,\"s\":5000},{\"l\":2,\"s\":3000},{\"l\":3,\"s\":9000},{\"l\":4,\"s\":8000}]", game.Post("/manager/players/get_scores", "playerID=1&gameID=1"));
 			Assert.Equal(9000, Game.Profile.GetScore(3));
-			Assert.Equal(4, Game.Profile.current_level);
+			Assert.Equal(5, Game.Profile.current_level);
 			Assert.Equal(1, PlayerPrefs.GetInt("FirstPass"));
-			Assert.True(Game.Find<Button>("Map/Level4").interactable);
-			Assert.Equal(GameObject.Find("Map/Level4").transform.position.y, GameObject.Find("Map/CharacterMap").transform.position.y);
+			Assert.True(Game.Find<Button>("Levels/Level5").interactable);
+			Assert.Equal(GameObject.Find("Levels/Level5").transform.position.y, GameObject.Find("Levels/CharacterMap").transform.position.y);
 		}
 	}
 
@@ -95,6 +95,8 @@ public class FacebookTests
 			game.Run("click InviteFriendsPopup(Clone)/Send");
 			Assert.Equal(170, Game.Profile["seed"]);
 			Assert.False(Game.Find<Button>("FreeCoinsPopup(Clone)/InviteButton").interactable);
+			game.Run("click FreeCoinsPopup(Clone)/Close", "wait 0.4", "open FreeCoinsPopup");
+			Assert.False(Game.Find<Button>("FreeCoinsPopup(Clone)/InviteButton").interactable);
 			Assert.Contains("Firebase: SNInvitation friendsInvited=11 friendsInList=15 cancelled=False", game.Output);
 			game.Frames(0.5f);
 			Assert.Null(GameObject.Find("InviteFriendsPopup(Clone)"));
@@ -125,7 +127,7 @@ public class FacebookTests
 			Assert.Equal(1f, image.color.r);
 			Assert.Equal(64, renderer.sprite.texture.width);
 			Assert.Equal(0f, renderer.transform.localPosition.x);
-			Assert.Equal(32, Game.Find<SpriteRenderer>("Map/CharacterMap/Facebook/Image").sprite.texture.height);
+			Assert.Equal(32, Game.Find<SpriteRenderer>("Levels/CharacterMap/Facebook/Image").sprite.texture.height);
 		}
 	}
 }

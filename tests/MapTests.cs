@@ -13,13 +13,17 @@ public class MapTests
 			Game.Profile.current_level = 3;
 			LevelMap.main.UpdateMap();
 			LevelMap.main.TeleportToCharacter();
-			Assert.True(Game.Find<Button>("Map/Level3").interactable);
-			Assert.False(Game.Find<Button>("Map/Level4").interactable);
-			Assert.Equal(450, GameObject.Find("Map/CharacterMap").transform.position.y);
-			game.Run("click Map/Level2");
+			Assert.True(Game.Find<Button>("Levels/Level3").interactable);
+			Assert.False(Game.Find<Button>("Levels/Level4").interactable);
+			Assert.Equal(450, GameObject.Find("Levels/CharacterMap").transform.position.y);
+			game.Run("click Levels/Level2");
 			Assert.Equal(2, LevelProfile.main.level);
 			Assert.True(GameObject.Find("LevelTarget"));
 			Assert.Null(GameObject.Find("Map"));
+			Assert.Null(GameObject.Find("Footer/FooterBar"));
+			game.Run("click LevelTarget/Back");
+			Assert.True(GameObject.Find("Map"));
+			Assert.True(GameObject.Find("Footer/FooterBar"));
 		}
 	}
 
@@ -33,12 +37,12 @@ public class MapTests
 			string[] expected = { "3", "2", "2", "" };
 			for (int level = 1; level <= 4; level++)
 			{
-				game.Run("click Map/Level" + level);
+				game.Run("click Levels/Level" + level);
 				Assert.Equal(expected[level - 1], Game.Find<Text>("LevelTarget/TargetAmount").text);
 				Assert.Equal((1000 * level).ToString(), Game.Find<Text>("LevelTarget/TargetScore").text);
 				game.Run("click LevelTarget/Back");
 			}
-			game.Run("click Map/Level5");
+			game.Run("click Levels/Level5");
 			Assert.Null(GameObject.Find("LevelTarget/TargetAmount"));
 			Assert.Null(GameObject.Find("LevelTarget/Plus"));
 			Assert.Equal("15000", Game.Find<Text>("LevelTarget/TargetScore").text);

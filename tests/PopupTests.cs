@@ -63,13 +63,9 @@ public class PopupTests
 			game.Run("click Life/Rate");
 			Assert.Equal(5, Game.Profile["live"]);
 			Assert.True(GameObject.Find("Map"));
-		}
-		using (Game game = new Game())
-		{
-			PlayerPrefs.SetInt("GameRated", 1);
 			game.Answer("y");
 			game.Run("page Life", "click Life/Video");
-			Assert.Equal(5, Game.Profile["live"]);
+			Assert.Equal(10, Game.Profile["live"]);
 			Assert.Null(GameObject.Find("Life"));
 			game.Run("page Life", "click Life/Shop");
 			Assert.True(GameObject.Find("ShopPopup(Clone)"));
