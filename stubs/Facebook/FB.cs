@@ -49,22 +49,13 @@ namespace Facebook.Unity
         {
             Dictionary<string, object> account = FacebookData.ReadAccount();
             string id = FacebookData.TextOf(account, "id");
-            FacebookResult result;
-            if (ConsoleDialog.Ask("Facebook: log in as " + FacebookData.TextOf(account, "first_name") + "? (y/n)"))
+            Dialog("Facebook: log in as " + FacebookData.TextOf(account, "first_name") + "? (y/n)", () =>
             {
                 IsLoggedIn = true;
                 AccessToken.CurrentAccessToken = new AccessToken(id);
                 List<string> granted = permissions == null ? new List<string>() : permissions.ToList();
-                result = FacebookResult.Success(FacebookData.ToJson(new Dictionary<string, object> { ["user_id"] = id, ["granted_permissions"] = granted }));
-            }
-            else
-            {
-                result = FacebookResult.Cancel();
-            }
-            if (callback != null)
-            {
-                UnityEngine.Host.NextFrame(() => callback(result));
-            }
+                return FacebookData.ToJson(new Dictionary<string, object> { ["user_id"] = id, ["granted_permissions"] = granted });
+            }, callback);
         }
 
         public static void LogOut()
@@ -114,20 +105,8 @@ namespace Facebook.Unity
             {
                 recipients = recipients.Take(maxRecipients.Value).ToList();
             }
-            FacebookResult result;
-            if (ConsoleDialog.Ask("Facebook: send \"" + message + "\" to " + recipients.Count + " friends? (y/n)"))
-            {
-                lastId++;
-                result = FacebookResult.Success(FacebookData.ToJson(new Dictionary<string, object> { ["request"] = lastId.ToString(CultureInfo.InvariantCulture), ["to"] = recipients }));
-            }
-            else
-            {
-                result = FacebookResult.Cancel();
-            }
-            if (callback != null)
-            {
-                UnityEngine.Host.NextFrame(() => callback(result));
-            }
+            Dialog("Facebook: send \"" + message + "\" to " + recipients.Count + " friends? (y/n)",
+                () => FacebookData.ToJson(new Dictionary<string, object> { ["request"] = (++lastId).ToString(CultureInfo.InvariantCulture), ["to"] = recipients }), callback);
         }
 
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
@@ -152,19 +131,17 @@ namespace Facebook.Unity
 
         private static void Share(Uri url, string text, FacebookDelegate<IShareResult> callback)
         {
-            FacebookResult result;
-            if (ConsoleDialog.Ask("Facebook: share " + url + " \"" + text + "\"? (y/n)"))
-            {
-                lastId++;
-                result = FacebookResult.Success(FacebookData.ToJson(new Dictionary<string, object> { ["postId"] = lastId.ToString(CultureInfo.InvariantCulture) }));
-            }
-            else
-            {
-                result = FacebookResult.Cancel();
-            }
+            Dialog("Facebook: share " + url + " \"" + text + "\"? (y/n)",
+                () => FacebookData.ToJson(new Dictionary<string, object> { ["postId"] = (++lastId).ToString(CultureInfo.InvariantCulture) }), callback);
+        }
+
+        // Asks the dialog's question: yes gives the success answer, anything else a cancel. The callback comes on the next frame.
+        private static void Dialog<T>(string question, Func<string> success, FacebookDelegate<T> callback) where T : IResult
+        {
+            FacebookResult result = ConsoleDialog.Ask(question) ? FacebookResult.Success(success()) : FacebookResult.Cancel();
             if (callback != null)
             {
-                UnityEngine.Host.NextFrame(() => callback(result));
+                UnityEngine.Host.NextFrame(() => callback((T)(IResult)result));
             }
         }
 
