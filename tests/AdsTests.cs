@@ -65,7 +65,8 @@ public class AdsTests
 		{
 			Game.Profile.SetScore(5, 6000);
 			LevelProfile.main = Object.FindObjectsOfType<Level>()[4].profile;
-			game.Run("page Win");
+			// Shown without a command, whose frame would count its real time toward the star delay.
+			UIAssistant.main.ShowPage("Win");
 			Button next = Game.Find<Button>("Win/Next");
 			game.Frames(1.8f);
 			Assert.False(next.interactable);

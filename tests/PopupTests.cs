@@ -18,7 +18,11 @@ public class PopupTests
 			{
 				PlayerPrefs.DeleteKey("LastFreeTurnTimeTicks");
 				int seeds = Game.Profile["seed"];
-				game.Run("open FortuneWheel", "wait 0", "wait 0", "click FortuneWheel(Clone)/FreeTurnButton");
+				game.Run("open FortuneWheel", "wait 0", "wait 0");
+				// Clicked without a command, whose frame would count its real time toward the 4-second spin.
+				Button freeTurn = Game.Find<Button>("FortuneWheel(Clone)/FreeTurnButton");
+				Assert.True(freeTurn.interactable);
+				freeTurn.onClick.Invoke();
 				Host.Step(3.99f);
 				float angle = GameObject.Find("FortuneWheel(Clone)/Circle").transform.eulerAngles.z;
 				Host.Step(0.1f);
