@@ -61,13 +61,14 @@ public class AdManagerChooser
                 {
                     string[] fields = { "|" };
                     string[] values = record.Split(fields, StringSplitOptions.RemoveEmptyEntries);
-                    // Records without exactly two fields are skipped.
-                    if (values.Length != 2)
+                    // Records without exactly two fields, or whose share is not a number, are skipped.
+                    int share;
+                    if (values.Length != 2 || !int.TryParse(values[1], out share))
                     {
                         continue;
                     }
                     AdManagerIDs[recordsCount] = values[0];
-                    AdDistribution.Proportion[recordsCount] = int.Parse(values[1]);
+                    AdDistribution.Proportion[recordsCount] = share;
                     recordsCount++;
                 }
                 // The distribution is rebuilt after the proportions are replaced.

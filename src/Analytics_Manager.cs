@@ -69,6 +69,7 @@ public class Analytics_Manager : MonoBehaviour
         else if (instance != this)
         {
             Destroy(this);
+            return;
         }
         DontDestroyOnLoad(this.gameObject);
     }

@@ -14,7 +14,7 @@ public class FBAnalytics_Manager : MonoBehaviour
     }
 
     /// <summary>
-    /// A duplicate removes only this component, and its GameObject is still kept across scene
+    /// A duplicate removes only this component, and its GameObject is not kept across scene
     /// loads.
     /// </summary>
     void Awake()
@@ -26,6 +26,7 @@ public class FBAnalytics_Manager : MonoBehaviour
         else if (instance != this)
         {
             Destroy(this);
+            return;
         }
         DontDestroyOnLoad(this.gameObject);
     }

@@ -183,8 +183,6 @@ public class FacebookManager : MonoBehaviour
 
 		DontDestroyOnLoad(gameObject);
 		FB.Init(OnInitComplete, OnHideUnity);
-	    // FB.ActivateApp is only called once the SDK has finished initialising.
-	    ActivateFacebookControl();
 	}
 
 	private void Start()
@@ -289,6 +287,8 @@ public class FacebookManager : MonoBehaviour
 	private void OnInitComplete()
 	{
 		Debug.Log("FB.Init completed: Is user logged in? " + FB.IsLoggedIn);
+	    // FB.ActivateApp is only called once the SDK has finished initialising.
+	    ActivateFacebookControl();
 
 		if (FB.IsLoggedIn)
 		{
@@ -471,9 +471,9 @@ public class FacebookManager : MonoBehaviour
 			}
 		}
 
-		// The invite popup opens only when the invite reward is open, auto-launch is set and a
-		// UIManager object is in the scene.
-		if(inviteRewardController.IsRewardAvaiableToday  && launchInviteWhenLogin  && launchInviteWhenLogin  && GameObject.Find("UIManager"))
+		// The invite popup opens only when the invite reward is enabled and open, auto-launch is set
+		// and a UIManager object is in the scene.
+		if(enableRewardedInvitation && inviteRewardController.IsRewardAvaiableToday  && launchInviteWhenLogin  && launchInviteWhenLogin  && GameObject.Find("UIManager"))
         {
             GameObject.Find("UIManager").GetComponent<UIManager>().ShowInviteFriendsPopup();
         }
@@ -556,7 +556,7 @@ public class FacebookManager : MonoBehaviour
 		if (result.Cancelled || !string.IsNullOrEmpty(result.Error))
 		{
 			Debug.Log("ShareLink Error: " + result.Error);
-			Analytics_Manager.Instance.TrackFBShare(true);
+			if(Analytics_Manager.Instance != null) Analytics_Manager.Instance.TrackFBShare(true);
 		}
 		else
 		{
@@ -566,12 +566,15 @@ public class FacebookManager : MonoBehaviour
 			{
 				if (currentRewardHandler != null) currentRewardHandler();
 				shareRewardController.DisableRewardAvailability();
-				Analytics_Manager.Instance.TrackObtainedCoins("Gems Share",shareRewardAmount);
-				Analytics_Manager.Instance.TrackObtainedCoins("Gems Global",shareRewardAmount);
+				if(Analytics_Manager.Instance != null)
+				{
+					Analytics_Manager.Instance.TrackObtainedCoins("Gems Share",shareRewardAmount);
+					Analytics_Manager.Instance.TrackObtainedCoins("Gems Global",shareRewardAmount);
+				}
 			}
 			// The UI handler runs on every successful share, with or without a reward.
 			if (currentUIHandler != null) currentUIHandler();
-			Analytics_Manager.Instance.TrackFBShare(false);
+			if(Analytics_Manager.Instance != null) Analytics_Manager.Instance.TrackFBShare(false);
 			Debug.Log("ShareLink success!");
 		}
 	}
@@ -611,10 +614,10 @@ public class FacebookManager : MonoBehaviour
 	{
 		Debug.Log("Invite CallBack" + response.RawResult);
 
-		// Any response that is not cancelled is handled as a sent invitation.
-		if (!response.Cancelled)
+		// Only a response that is neither cancelled nor an error is handled as a sent invitation.
+		if (!response.Cancelled && string.IsNullOrEmpty(response.Error))
 		{
-			if(instance.inviteRewardController.IsRewardAvaiableToday)
+			if(enableRewardedInvitation && instance.inviteRewardController.IsRewardAvaiableToday)
 			{
 				currentRewardHandler();
 				if(Analytics_Manager.Instance != null)
@@ -625,8 +628,8 @@ public class FacebookManager : MonoBehaviour
 				currentUIHandler();
 			}
 
-			// Locks the invite reward whether or not it was paid this time.
-			instance.inviteRewardController.DisableRewardAvailability();
+			// Locks the invite reward, when enabled, whether or not it was paid this time.
+			if(enableRewardedInvitation) instance.inviteRewardController.DisableRewardAvailability();
 
 			if(GameObject.Find("FreeCoinsPopup(Clone)")) GameObject.Find("FreeCoinsPopup(Clone)").GetComponent<FreeCoinsPopup>().DisableInviteButton();
 			if(Analytics_Manager.Instance != null) Analytics_Manager.Instance.TrackFBInvitation(friendsInvited,maxFriendInList,false);

@@ -80,7 +80,7 @@ public class FreeCoinsPopup : MonoBehaviour {
 			loginButton.GetComponent<Button> ().interactable = false;
 			loginButtonText.text = "+0";
 		}
-		// Both reward coroutines also lock the login button, even when not logged in.
+		// Both reward coroutines also lock the login button once logged in.
 		if (FacebookManager.Instance.EnableRewardedInvitation) {
 			StartCoroutine (EnableInviteButton ());
 		}
@@ -102,9 +102,11 @@ public class FreeCoinsPopup : MonoBehaviour {
 	}
 
 	IEnumerator EnableInviteButton(){
-		loginButton.GetComponent<Button> ().interactable = false;
-		loginButtonText.text = "+0";
-		loginButtonText.color = disableColor;
+		if (Facebook.Unity.FB.IsLoggedIn) {
+			loginButton.GetComponent<Button> ().interactable = false;
+			loginButtonText.text = "+0";
+			loginButtonText.color = disableColor;
+		}
 		// Waits every frame until today's invite reward is available. The listener is added only
 		// once, after the wait.
 		while (!FacebookManager.Instance.InviteRewardController.IsRewardAvaiableToday) {
@@ -118,9 +120,11 @@ public class FreeCoinsPopup : MonoBehaviour {
 	}
 
 	IEnumerator EnableShareButton(){
-		loginButton.GetComponent<Button> ().interactable = false;
-		loginButtonText.text = "+0";
-		loginButtonText.color = disableColor;
+		if (Facebook.Unity.FB.IsLoggedIn) {
+			loginButton.GetComponent<Button> ().interactable = false;
+			loginButtonText.text = "+0";
+			loginButtonText.color = disableColor;
+		}
 		while (!FacebookManager.Instance.ShareRewardController.IsRewardAvaiableToday) {
 			yield return null;
 		}

@@ -65,6 +65,12 @@ public class LeaderboardUI : MonoBehaviour
 		WWW www = new WWW(_url);
 		UnityEngine.Debug.Log("Loading Sprite from url: " + _url);
 		yield return www;
+		// A failed download shows the no-photo sprite and is not cached.
+		if (!string.IsNullOrEmpty(www.error))
+		{
+			image.sprite = noPhotoSprite;
+			yield break;
+		}
 		Sprite spr = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
 		image.sprite = spr;
 		// Once 120 sprites are cached, later pictures are downloaded each time and not kept.

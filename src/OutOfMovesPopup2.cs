@@ -94,6 +94,8 @@ public class OutOfMovesPopup2 : MonoBehaviour
 			}
 			// wait is cleared here and again in DestroyRoutine.
 			SessionAssistant.main.wait = false;
+			// Not clickable again while the popup closes.
+			payButton.interactable = false;
 			ClosePopup ();
 		}
 	}

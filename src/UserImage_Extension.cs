@@ -81,6 +81,6 @@ public static class UserImage_Extension {
 
 		Debug.Log ("Texture Ok");
 
-		texture = www.texture;
+		www.LoadImageIntoTexture(texture);
 	}
 }

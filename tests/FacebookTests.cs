@@ -87,6 +87,10 @@ public class FacebookTests
 	{
 		using (Game game = new Game())
 		{
+			// An invitation that fails (here: not signed in) pays nothing and leaves the reward open.
+			FacebookManager.Instance.SendInvites(new[] { "20001" }, () => Game.Profile["seed"] += 1000, () => { });
+			game.Frames(0.1f);
+			Assert.Equal(100, Game.Profile["seed"]);
 			game.Login();
 			game.Run("open FreeCoinsPopup", "click FreeCoinsPopup(Clone)/InviteButton");
 			Assert.Equal(12, Object.FindObjectsOfType<Toggle>().Length);
@@ -107,6 +111,17 @@ public class FacebookTests
 			Assert.Equal(170, Game.Profile["seed"]);
 			Assert.Contains("cancelled=True", game.Output);
 		}
+		// With the invite reward off, signing in still loads the picture, and invitations are tracked unpaid.
+		using (Game game = new Game(inspector: () => Game.SetField(FacebookManager.Instance, "enableRewardedInvitation", false)))
+		{
+			game.Login();
+			Assert.Equal(256, Game.Find<SpriteRenderer>("Levels/CharacterMap/Facebook/Image").sprite.texture.width);
+			game.Answer("y");
+			FacebookManager.Instance.SendInvites(new[] { "20001" }, () => Game.Profile["seed"] += 1000, () => { });
+			game.Frames(0.1f);
+			Assert.Equal(150, Game.Profile["seed"]);
+			Assert.Contains("Firebase: SNInvitation friendsInvited=1 friendsInList=15 cancelled=False", game.Output);
+		}
 	}
 
 	[Fact]
@@ -122,7 +137,10 @@ public class FacebookTests
 			image.StartCoroutine(UserImage_Extension.LoadUserImage(url, image));
 			image.StartCoroutine(UserImage_Extension.LoadUserImage(url, renderer));
 			image.StartCoroutine(UserImage_Extension.LoadUserImage(url));
+			Texture2D texture = new Texture2D(8, 8);
+			image.StartCoroutine(UserImage_Extension.WWWToTexture2D(url, texture));
 			game.Frames(0.1f);
+			Assert.Equal(64, texture.width);
 			Assert.Equal(32, image.sprite.texture.height);
 			Assert.Equal(1f, image.color.r);
 			Assert.Equal(64, renderer.sprite.texture.width);

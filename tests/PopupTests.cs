@@ -48,8 +48,8 @@ public class PopupTests
 			game.Run("open FreeCoinsPopup", "click FreeCoinsPopup(Clone)/RateButton", "click FreeCoinsPopup(Clone)/RateButton");
 			Assert.Equal(110, Game.Profile["seed"]);
 			Assert.Equal(1, game.Count("OpenURL https://play.example"));
-			Assert.Equal("+0", Game.Find<Text>("FreeCoinsPopup(Clone)/LoginButton/Text").text);
-			Assert.False(Game.Find<Button>("FreeCoinsPopup(Clone)/LoginButton").interactable);
+			Assert.Equal("+50", Game.Find<Text>("FreeCoinsPopup(Clone)/LoginButton/Text").text);
+			Assert.True(Game.Find<Button>("FreeCoinsPopup(Clone)/LoginButton").interactable);
 			Assert.True(Game.Find<Button>("FreeCoinsPopup(Clone)/InviteButton").interactable);
 			Assert.False(Game.Find<Button>("FreeCoinsPopup(Clone)/ShareButton").interactable);
 			game.Run("click FreeCoinsPopup(Clone)/Close", "wait 0.4", "open FreeCoinsPopup");
@@ -118,7 +118,7 @@ public class PopupTests
 			game.Run("open OutOfMovesPopup2");
 			Assert.Equal("10", Game.Find<Text>("OutOfMovesPopup2(Clone)/Cost").text);
 			Assert.Equal("OutOfMoves", Game.Find<Image>("OutOfMovesPopup2(Clone)/Background").sprite.name);
-			game.Run("click OutOfMovesPopup2(Clone)/Pay");
+			game.Run("click OutOfMovesPopup2(Clone)/Pay", "click OutOfMovesPopup2(Clone)/Pay");
 			Assert.Equal(90, Game.Profile["seed"]);
 			Assert.Equal(5, SessionAssistant.main.movesLeft);
 			Assert.False(SessionAssistant.main.outOfLimit);

@@ -120,8 +120,8 @@ namespace CalnoTec
                 PlayerPrefs.SetInt ("NoAds", 1);
                 enableInterstitial = false;
                 if (!app_.Equals ("NIL")) {
-                    var app__ = int.Parse (app_);
-                    if (app__ == 1) {
+                    int app__;
+                    if (int.TryParse (app_, out app__) && app__ == 1) {
                         PlayerPrefs.SetInt ("NoAds", 0);
                         enableInterstitial = true;
                     }

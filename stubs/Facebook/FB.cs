@@ -105,6 +105,15 @@ namespace Facebook.Unity
             {
                 recipients = recipients.Take(maxRecipients.Value).ToList();
             }
+            if (!IsLoggedIn)
+            {
+                Console.WriteLine("Facebook: app request refused: not logged in");
+                if (callback != null)
+                {
+                    UnityEngine.Host.NextFrame(() => callback(FacebookResult.Failure("not logged in")));
+                }
+                return;
+            }
             Dialog("Facebook: send \"" + message + "\" to " + recipients.Count + " friends? (y/n)",
                 () => FacebookData.ToJson(new Dictionary<string, object> { ["request"] = (++lastId).ToString(CultureInfo.InvariantCulture), ["to"] = recipients }), callback);
         }

@@ -66,6 +66,14 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Replaces the texture's image with the downloaded one, its size included.</summary>
+        public void LoadImageIntoTexture(Texture2D tex)
+        {
+            Texture2D image = texture;
+            tex.width = image.width;
+            tex.height = image.height;
+        }
+
         private int BigEndian(int at)
         {
             return bytes[at] << 24 | bytes[at + 1] << 16 | bytes[at + 2] << 8 | bytes[at + 3];
