@@ -87,6 +87,15 @@ namespace Facebook.Unity
 
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
         {
+            if (!IsLoggedIn)
+            {
+                Console.WriteLine("Facebook: app request refused: not logged in");
+                if (callback != null)
+                {
+                    UnityEngine.Host.NextFrame(() => callback(FacebookResult.Failure("not logged in")));
+                }
+                return;
+            }
             // Without explicit recipients the dialog offers the account's invitable friends.
             List<string> recipients;
             if (to != null)
@@ -104,15 +113,6 @@ namespace Facebook.Unity
             if (maxRecipients.HasValue && recipients.Count > maxRecipients.Value)
             {
                 recipients = recipients.Take(maxRecipients.Value).ToList();
-            }
-            if (!IsLoggedIn)
-            {
-                Console.WriteLine("Facebook: app request refused: not logged in");
-                if (callback != null)
-                {
-                    UnityEngine.Host.NextFrame(() => callback(FacebookResult.Failure("not logged in")));
-                }
-                return;
             }
             Dialog("Facebook: send \"" + message + "\" to " + recipients.Count + " friends? (y/n)",
                 () => FacebookData.ToJson(new Dictionary<string, object> { ["request"] = (++lastId).ToString(CultureInfo.InvariantCulture), ["to"] = recipients }), callback);
