@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// </summary>
 public class LeaderboardPlayerUI : MonoBehaviour
 {
-    public UnityEngine.UI.Image playerImage;
+    public Image playerImage;
     public Text playerName;
     public Text playerScore;
 }

@@ -2,7 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using CalnoTec;
+using SimpleJSON;
 using UnityEngine;
+using UnityEngine.UI;
 
 public class LeaderboardUI : MonoBehaviour
 {
@@ -19,35 +21,35 @@ public class LeaderboardUI : MonoBehaviour
 	private void OnEnable()
 	{
 		FooterBarController.instance.DisableFooterBar();
-		Action<SimpleJSON.JSONNode> onCompleted = delegate(SimpleJSON.JSONNode scores)
+		Action<JSONNode> onCompleted = delegate(JSONNode scores)
 		{
-			UnityEngine.Debug.Log("GH->Leaderboard for level " + LevelProfile.main.level.ToString());
-			UnityEngine.Debug.Log(scores);
-			GameObject[] array = new GameObject[3] { player1, player2, player3 };
+			Debug.Log("GH->Leaderboard for level " + LevelProfile.main.level.ToString());
+			Debug.Log(scores);
+			GameObject[] playerSlots = new GameObject[3] { player1, player2, player3 };
 			for (int i = 0; i < scores.Count; i++)
 			{
-				SimpleJSON.JSONNode jSONNode = scores[i];
-				string fbID = (string)jSONNode["f"];
-				string fbName = (string)jSONNode["n"];
-				string fbScore = (string)jSONNode["s"];
+				JSONNode entry = scores[i];
+				string fbID = entry["f"];
+				string fbName = entry["n"];
+				string fbScore = entry["s"];
 				// The whole URL is the sprite cache key, size included.
 				string url = "https://graph.facebook.com/" + fbID + "/picture?width=" + 256 + "&height=" + 256;
-				LeaderboardPlayerUI component = array[i].GetComponent<LeaderboardPlayerUI>();
-				component.playerName.text = fbName;
-				component.playerScore.text = fbScore;
-				array[i].SetActive(value: true);
+				LeaderboardPlayerUI playerUI = playerSlots[i].GetComponent<LeaderboardPlayerUI>();
+				playerUI.playerName.text = fbName;
+				playerUI.playerScore.text = fbScore;
+				playerSlots[i].SetActive(true);
 				// Clears the previous picture so it is not shown while the new one loads.
-				component.playerImage.sprite = null;
-				StartCoroutine(LoadUserImage(url, component.playerImage));
+				playerUI.playerImage.sprite = null;
+				StartCoroutine(LoadUserImage(url, playerUI.playerImage));
 			}
 		};
 		// Hide all three slots before the request, so slots with no score stay hidden.
-		player1.SetActive(value: false);
-		player2.SetActive(value: false);
-		player3.SetActive(value: false);
-		if ((bool)CalnoTec.LeaderboardManager.Instance)
+		player1.SetActive(false);
+		player2.SetActive(false);
+		player3.SetActive(false);
+		if (LeaderboardManager.Instance)
 		{
-			CalnoTec.LeaderboardManager.Instance.GetLeaderboard(LevelProfile.main.level, 3, onCompleted);
+			LeaderboardManager.Instance.GetLeaderboard(LevelProfile.main.level, 3, onCompleted);
 		}
 	}
 
@@ -55,7 +57,7 @@ public class LeaderboardUI : MonoBehaviour
 	/// Reuses a cached sprite for a URL; otherwise downloads the picture and builds a centred
 	/// sprite.
 	/// </summary>
-	private IEnumerator LoadUserImage(string _url, UnityEngine.UI.Image image)
+	private IEnumerator LoadUserImage(string _url, Image image)
 	{
 		if (spriteCache.ContainsKey(_url))
 		{
@@ -63,7 +65,7 @@ public class LeaderboardUI : MonoBehaviour
 			yield break;
 		}
 		WWW www = new WWW(_url);
-		UnityEngine.Debug.Log("Loading Sprite from url: " + _url);
+		Debug.Log("Loading Sprite from url: " + _url);
 		yield return www;
 		// A failed download shows the no-photo sprite and is not cached.
 		if (!string.IsNullOrEmpty(www.error))

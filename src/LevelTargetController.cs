@@ -13,14 +13,14 @@ public class LevelTargetController : MonoBehaviour
 
 	private void OnEnable()
 	{
-		UnityEngine.Debug.Log("None" + LevelProfile.main.target);
+		Debug.Log("None" + LevelProfile.main.target);
 		// A target of zero means score only: the count and plus sign are hidden and the target
 		// score is centred.
 		if (LevelProfile.main.target != 0)
 		{
 			targetScore.anchoredPosition = new Vector3(-69.2f, targetScore.anchoredPosition.y);
-			textTargetAmount.gameObject.SetActive(value: true);
-			plusText.SetActive(value: true);
+			textTargetAmount.gameObject.SetActive(true);
+			plusText.SetActive(true);
 			if (LevelProfile.main.target == FieldTarget.SugarDrop)
 			{
 				textTargetAmount.text = "" + LevelProfile.main.targetSugarDropsCount;
@@ -28,41 +28,41 @@ public class LevelTargetController : MonoBehaviour
 			}
 			else if (LevelProfile.main.target == FieldTarget.Jelly)
 			{
-				UnityEngine.Debug.Log(LevelProfile.main.jelly);
-				int num = 0;
+				Debug.Log(LevelProfile.main.jelly);
+				int jellyCells = 0;
 				// Counts cells, not amounts: jelly {0, 2, 1, 0} shows "2".
 				for (int i = 0; i < LevelProfile.main.jelly.Length; i++)
 				{
-					UnityEngine.Debug.Log(LevelProfile.main.jelly[i]);
+					Debug.Log(LevelProfile.main.jelly[i]);
 					if (LevelProfile.main.jelly[i] > 0)
 					{
-						num++;
+						jellyCells++;
 					}
 				}
-				textTargetAmount.text = "" + num;
+				textTargetAmount.text = "" + jellyCells;
 				targetScoreText.text = LevelProfile.main.firstStarScore.ToString();
 			}
 			else if (LevelProfile.main.target == FieldTarget.Block)
 			{
-				int num2 = 0;
+				int blockCells = 0;
 				for (int j = 0; j < LevelProfile.main.block.Length; j++)
 				{
-					UnityEngine.Debug.Log(LevelProfile.main.block[j]);
+					Debug.Log(LevelProfile.main.block[j]);
 					if (LevelProfile.main.block[j] > 0)
 					{
-						num2++;
+						blockCells++;
 					}
 				}
-				textTargetAmount.text = "" + num2;
+				textTargetAmount.text = "" + blockCells;
 				targetScoreText.text = LevelProfile.main.firstStarScore.ToString();
 			}
 			else if (LevelProfile.main.target == FieldTarget.Color)
 			{
-				UnityEngine.Debug.Log("Color Limitation");
-				int num3 = 0;
+				Debug.Log("Color Limitation");
+				int targetCount = 0;
 				for (int k = 0; k < LevelProfile.main.countOfEachTargetCount.Length; k++)
 				{
-					num3 += LevelProfile.main.countOfEachTargetCount[k];
+					targetCount += LevelProfile.main.countOfEachTargetCount[k];
 				}
 				// Color targets show no count text, only the first star score.
 				textTargetAmount.text = "";
@@ -71,12 +71,12 @@ public class LevelTargetController : MonoBehaviour
 		}
 		else
 		{
-			UnityEngine.Debug.Log("None");
-			plusText.SetActive(value: false);
+			Debug.Log("None");
+			plusText.SetActive(false);
 			targetScore.anchoredPosition = new Vector3(0f, targetScore.anchoredPosition.y);
 			// Score-only levels show the third star score; levels with a target show the first.
 			targetScoreText.text = LevelProfile.main.thirdStarScore.ToString();
-			textTargetAmount.gameObject.SetActive(value: false);
+			textTargetAmount.gameObject.SetActive(false);
 		}
 	}
 

@@ -9,22 +9,22 @@ public class LifePopup : MonoBehaviour
 
 	public GameObject rateButton;
 
-	private CalnoTec.Advertisement_Manager.RewardedAdsCallbackListener currentRewardEventHandler;
+	private Advertisement_Manager.RewardedAdsCallbackListener currentRewardEventHandler;
 
 	private void OnEnable()
 	{
 		// While the rate reward is on and the game is not rated, only the rate button is offered.
 		if (GamePlatformManager.Instance.enableRateReward && !GamePlatformManager.Instance.GameRated)
 		{
-			videoButton.SetActive(value: false);
-			rateButton.SetActive(value: true);
+			videoButton.SetActive(false);
+			rateButton.SetActive(true);
 			return;
 		}
 		if (rateButton.activeInHierarchy)
 		{
-			rateButton.SetActive(value: false);
+			rateButton.SetActive(false);
 		}
-		videoButton.SetActive(value: true);
+		videoButton.SetActive(true);
 		StartCoroutine(EnableVideoButtonWhenReady());
 	}
 
@@ -33,19 +33,19 @@ public class LifePopup : MonoBehaviour
 	/// </summary>
 	private IEnumerator EnableVideoButtonWhenReady()
 	{
-		while (!CalnoTec.Advertisement_Manager.Instance.IsRewardedAdReady())
+		while (!Advertisement_Manager.Instance.IsRewardedAdReady())
 		{
-			videoButton.GetComponent<UnityEngine.UI.Button>().interactable = false;
+			videoButton.GetComponent<Button>().interactable = false;
 			yield return null;
 		}
-		videoButton.GetComponent<UnityEngine.UI.Button>().interactable = true;
+		videoButton.GetComponent<Button>().interactable = true;
 	}
 
 	public void ShowVideoReward()
 	{
 		// The handler is kept in a field for the whole time the ad is showing.
 		currentRewardEventHandler = AddVideoReward;
-		CalnoTec.Advertisement_Manager.Instance.ShowRewardedAds(currentRewardEventHandler);
+		Advertisement_Manager.Instance.ShowRewardedAds(currentRewardEventHandler);
 	}
 
 	private void AddVideoReward()
@@ -53,7 +53,7 @@ public class LifePopup : MonoBehaviour
 		// Same grant as the rate reward.
 		BerryStoreAssistant.main.Purchase(0, "live", 5);
 		UIAssistant.main.ShowPreviousPage();
-		if ((bool)Analytics_Manager.Instance)
+		if (Analytics_Manager.Instance)
 		{
 			Analytics_Manager.Instance.TrackVideoReward("Lives", true);
 		}
@@ -61,7 +61,7 @@ public class LifePopup : MonoBehaviour
 
 	public void ShowShop()
 	{
-		if ((bool)GameObject.Find("UIManager"))
+		if (GameObject.Find("UIManager"))
 		{
 			GameObject.Find("UIManager").GetComponent<UIManager>().ShowShopPopup();
 		}
@@ -69,7 +69,7 @@ public class LifePopup : MonoBehaviour
 
 	public void RateGame()
 	{
-		rateButton.GetComponent<UnityEngine.UI.Button>().interactable = false;
+		rateButton.GetComponent<Button>().interactable = false;
 		string gameRateURL = GamePlatformManager.Instance.rateAndroidURL;
 		// The reward is given only the first time; the flag is saved before the grant, so repeat
 		// taps only open the store page.
@@ -80,7 +80,7 @@ public class LifePopup : MonoBehaviour
 			AddRateReward();
 		}
 		Application.OpenURL(gameRateURL);
-		rateButton.GetComponent<UnityEngine.UI.Button>().interactable = false;
+		rateButton.GetComponent<Button>().interactable = false;
 	}
 
 	private IEnumerator AddRateRewardIOS()
@@ -88,7 +88,7 @@ public class LifePopup : MonoBehaviour
 		yield return new WaitForSeconds(10f);
 		BerryStoreAssistant.main.Purchase(0, "live", 5);
 		UIAssistant.main.ShowPreviousPage();
-		if ((bool)Analytics_Manager.Instance)
+		if (Analytics_Manager.Instance)
 		{
 			Analytics_Manager.Instance.TrackNewRate();
 		}
@@ -98,7 +98,7 @@ public class LifePopup : MonoBehaviour
 	{
 		BerryStoreAssistant.main.Purchase(0, "live", 5);
 		UIAssistant.main.ShowPreviousPage();
-		if ((bool)Analytics_Manager.Instance)
+		if (Analytics_Manager.Instance)
 		{
 			Analytics_Manager.Instance.TrackNewRate();
 		}

@@ -21,11 +21,11 @@ public class Notifications_Manager : MonoBehaviour
 		}
 		else if (instance != this)
 		{
-			Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 		UTNotifications.Manager.Instance.Initialize(false, 0, false);
-		UTNotifications.Manager.Instance.SetNotificationsEnabled(value: true);
-		Object.DontDestroyOnLoad(base.gameObject);
+		UTNotifications.Manager.Instance.SetNotificationsEnabled(true);
+		DontDestroyOnLoad(gameObject);
 	}
 
 	private void Start()

@@ -9,14 +9,13 @@ public class OneAudienceManager : MonoBehaviour
 	{
 		// Without a OneAudienceUnity component on this GameObject, init is never called; only a
 		// log line is written.
-		if ((bool)GetComponent<OneAudienceUnity>())
+		if (GetComponent<OneAudienceUnity>())
 		{
-			OneAudienceUnity component = GetComponent<OneAudienceUnity>();
-			component.init(appKey);
+			GetComponent<OneAudienceUnity>().init(appKey);
 		}
 		else
 		{
-			UnityEngine.Debug.Log("OneAudienceUnity Component not attached to Gameobject");
+			Debug.Log("OneAudienceUnity Component not attached to Gameobject");
 		}
 	}
 }

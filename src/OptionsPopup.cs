@@ -76,7 +76,7 @@ public class OptionsPopup : MonoBehaviour
 
 	public void ClosePopup()
 	{
-		if ((bool)popupAnimator)
+		if (popupAnimator)
 		{
 			popupAnimator.SetTrigger("Close");
 		}
@@ -87,6 +87,6 @@ public class OptionsPopup : MonoBehaviour
 	private IEnumerator DestroyRoutine(float waitTime)
 	{
 		yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(waitTime));
-		Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 }
