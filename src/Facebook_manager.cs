@@ -501,7 +501,6 @@ public class FacebookManager : MonoBehaviour
 		}
 		else
 		{
-			AccessToken aToken = AccessToken.CurrentAccessToken;
 			Uri url = new Uri(ShareURL);
 
 			FB.FeedShare(
@@ -533,7 +532,6 @@ public class FacebookManager : MonoBehaviour
 		}
 		else
 		{
-			AccessToken aToken = AccessToken.CurrentAccessToken;
 			Uri url = new Uri(ShareURL);
 
 			FB.FeedShare(

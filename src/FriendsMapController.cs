@@ -55,8 +55,7 @@ public class FriendsMapController : MonoBehaviour {
         string[] friends_to_get = new string[friends.Count];
         for (int i = 0; i < friends.Count; i++)
         {
-            var aux = friends[i];
-            friends_to_get[i] = (string)aux["id"];
+            friends_to_get[i] = friends[i]["id"];
         }
 
         Action<JSONNode> onSuccess = new Action<JSONNode>( 
