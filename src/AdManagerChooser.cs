@@ -72,7 +72,7 @@ public class AdManagerChooser
                     recordsCount++;
                 }
                 // The distribution is rebuilt after the proportions are replaced.
-                this.AdDistribution.GenerateDistribution2();
+                this.AdDistribution.GenerateDistribution();
             }
         }
     }

@@ -170,12 +170,12 @@ public class FBAnalytics_Manager : MonoBehaviour
     public void TrackPurchase(string packageName, float priceAmount)
     {
         // The package name travels as a parameter, and the price is always reported as USD.
-        Dictionary<string, object> tutorialParams = new Dictionary<string, object>();
-        tutorialParams["PackageName"] = packageName;
+        Dictionary<string, object> purchaseParameters = new Dictionary<string, object>();
+        purchaseParameters["PackageName"] = packageName;
         FB.LogPurchase(
             priceAmount,
             "USD",
-            tutorialParams
+            purchaseParameters
             );
     }
 

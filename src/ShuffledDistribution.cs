@@ -13,7 +13,7 @@ public class ShuffledDistribution
 	private List<int> bag = new List<int>();
 	private int next;
 
-	public void GenerateDistribution2()
+	public void GenerateDistribution()
 	{
 		bag.Clear();
 		for (int i = 0; i < Proportion.Length; i++)

@@ -101,7 +101,7 @@ public class MapTests
 	public void TheShuffledDistributionDrawsEachIndexByItsShare()
 	{
 		ShuffledDistribution distribution = new ShuffledDistribution { Proportion = new[] { 3, 0, 1 } };
-		distribution.GenerateDistribution2();
+		distribution.GenerateDistribution();
 		int[] drawn = new int[3];
 		for (int i = 0; i < 12; i++)
 		{
@@ -109,7 +109,7 @@ public class MapTests
 		}
 		Assert.Equal(new[] { 9, 0, 3 }, drawn);
 		distribution.Proportion = new[] { 0 };
-		distribution.GenerateDistribution2();
+		distribution.GenerateDistribution();
 		Assert.Equal(-1, distribution.nextIndex());
 	}
 }

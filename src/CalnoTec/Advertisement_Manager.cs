@@ -102,26 +102,26 @@ namespace CalnoTec
                 WWW www = new WWW ("http://www.ads-backend.example/installs/gameParameters.php", form);
                 yield return www;
                 var ads = string.Empty;
-                var app_ = "NIL";
+                var interstitialField = "NIL";
                 if (!string.IsNullOrEmpty (www.error)) {
                     Debug.Log (www.error);
                 } else {
-                    string[] records = { "|" };
-                    string[] values = www.text.Split (records, System.StringSplitOptions.RemoveEmptyEntries);
+                    string[] fields = { "|" };
+                    string[] values = www.text.Split (fields, System.StringSplitOptions.RemoveEmptyEntries);
                     if (values.Length > 0) {
                         ads = values [0];
                     }
                     if (values.Length > 1) {
-                        app_ = values [1];
+                        interstitialField = values [1];
                     }
                 }
                 // Each poll turns ads off first. Only a second field of "1" turns interstitials on
                 // and clears NoAds. An error or a missing field leaves them off.
                 PlayerPrefs.SetInt ("NoAds", 1);
                 enableInterstitial = false;
-                if (!app_.Equals ("NIL")) {
-                    int app__;
-                    if (int.TryParse (app_, out app__) && app__ == 1) {
+                if (!interstitialField.Equals ("NIL")) {
+                    int interstitialFlag;
+                    if (int.TryParse (interstitialField, out interstitialFlag) && interstitialFlag == 1) {
                         PlayerPrefs.SetInt ("NoAds", 0);
                         enableInterstitial = true;
                     }
@@ -146,7 +146,7 @@ namespace CalnoTec
                 var adManager = GetComponent(AdManagers[i]) as MonoBehaviour;
                 adManager.enabled = AdManagerChooser.AdDistribution.Proportion[i] > 0;
             }
-            this.AdManagerChooser.AdDistribution.GenerateDistribution2();
+            this.AdManagerChooser.AdDistribution.GenerateDistribution();
             
         }
 
