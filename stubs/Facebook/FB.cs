@@ -90,10 +90,7 @@ namespace Facebook.Unity
             if (!IsLoggedIn)
             {
                 Console.WriteLine("Facebook: app request refused: not logged in");
-                if (callback != null)
-                {
-                    UnityEngine.Host.NextFrame(() => callback(FacebookResult.Failure("not logged in")));
-                }
+                Reply(FacebookResult.Failure("not logged in"), callback);
                 return;
             }
             // Without explicit recipients the dialog offers the account's invitable friends.
@@ -144,10 +141,15 @@ namespace Facebook.Unity
                 () => FacebookData.ToJson(new Dictionary<string, object> { ["postId"] = (++lastId).ToString(CultureInfo.InvariantCulture) }), callback);
         }
 
-        // Asks the dialog's question: yes gives the success answer, anything else a cancel. The callback comes on the next frame.
+        // Asks the dialog's question: yes gives the success answer, anything else a cancel.
         private static void Dialog<T>(string question, Func<string> success, FacebookDelegate<T> callback) where T : IResult
         {
-            FacebookResult result = ConsoleDialog.Ask(question) ? FacebookResult.Success(success()) : FacebookResult.Cancel();
+            Reply(ConsoleDialog.Ask(question) ? FacebookResult.Success(success()) : FacebookResult.Cancel(), callback);
+        }
+
+        // A dialog's answer reaches its callback on the next frame.
+        private static void Reply<T>(FacebookResult result, FacebookDelegate<T> callback) where T : IResult
+        {
             if (callback != null)
             {
                 UnityEngine.Host.NextFrame(() => callback((T)(IResult)result));
